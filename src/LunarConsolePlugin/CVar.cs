@@ -1,0 +1,14 @@
+namespace LunarConsolePlugin
+{
+
+public enum CVarType
+{
+	Boolean,
+	Integer,
+	Float,
+	String
+}
+
+public delegate void CVarChangedDelegate( CVar cvar );
+
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace LunarConsolePlugin
+{
+
+internal delegate void LunarConsoleNativeMessageHandler( IDictionary<string, string> data );
+internal delegate void LunarConsoleNativeMessageCallback( string message );
+
+}

@@ -1,0 +1,5 @@
+namespace LunarConsolePluginInternal
+{
+internal delegate bool CActionFilter( CAction action );
+
+}

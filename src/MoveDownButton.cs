@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class MoveDownButton :MonoBehaviour, IPointerDownHandler
+{
+
+    public void OnPointerDown(PointerEventData data)
+    {
+        PlayerMovement.instance.PressDown();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class MoveUpButton : MonoBehaviour, IPointerDownHandler
+{
+
+
+    public void OnPointerDown(PointerEventData data)
+    {
+        PlayerMovement.instance.PressUp();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PowerupActivator : MonoBehaviour
+{
+    public virtual void ActivatePowerup()
+    {
+
+    }
+}
