@@ -99,7 +99,8 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-        public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed); }
+        public T GetComponent<T>() { return GetComponents<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -227,6 +228,7 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } }
 
+        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         Vector3 ToParent(Vector3 p) { return localPosition + localRotation * Vector3.Scale(localScale, p); }
