@@ -129,6 +129,7 @@ public class Host
 
     static string Show(object value, int depth)
     {
+        if (value is Component && (Component)value != null) return ((Component)value).gameObject.name;
         if (value is UnityEngine.Object) return (UnityEngine.Object)value == null ? "null" : ((UnityEngine.Object)value).name;
         if (value == null) return "null";
         if (value is string) return "\"" + value + "\"";

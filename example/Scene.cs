@@ -68,7 +68,7 @@ public static class Scene
         filler.gameObject.SetActive(false);
         filler.continueToPlay = continueToPlay;
         filler.time = time;
-        filler.step = 1f / time;
+        filler.step = 0.95f / time;
         filler.roundedLoader = filler.gameObject.AddComponent<Image>();
         filler.roundedLoader.fillAmount = 0f;
         filler.timerText = Label("Timer", filler.gameObject);
