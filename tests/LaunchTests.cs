@@ -1,0 +1,21 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class LaunchTests
+{
+    [Fact]
+    public void LaunchShowsTheMainMenuWithSavedGemsScoresAndMedals()
+    {
+        Game game = new Game(prefs: new[] { "int\tCurrent Gems\t42", "int\tHighScoreLaps\t7", "int\tHighScoreGems\t9", "string\tAchievements\t1,3," });
+        string screen = game.Run();
+        Assert.StartsWith("MainMenuCanvas", screen.Split('\n')[1]);
+        Assert.Contains("TotalGems: 42", screen);
+        Assert.Equal(7, UI.highScoreLaps);
+        Assert.Equal(9, UI.highScoreGems);
+        Assert.True(Game.Find("Medal1").transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(Game.Find("Medal1").transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(Game.Find("Medal2").transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(AchievementSystem.instance.achievements[2].Achieved);
+    }
+}
