@@ -1,9 +1,11 @@
 // Starts the game in this process as the host does, with its own prefs file, ad answer and seed,
 // and with the scripts' static values as at a fresh start.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +15,13 @@ public class Game
 {
     public static readonly string Prefs = Path.Combine(Path.GetTempPath(), "orbit-runner-tests.prefs");
     public readonly Host Host;
+
+    /// <summary>The scripts' static fields with their values before any game ran.</summary>
+    static readonly Dictionary<FieldInfo, object> Statics = typeof(UI).Assembly.GetTypes()
+        .Where(t => t.Namespace == null && !t.IsGenericTypeDefinition)
+        .SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .ToDictionary(f => f, f => f.GetValue(null));
     readonly StringWriter output = new StringWriter();
 
     /// <summary>Starts the game; prefs are lines of "int|string TAB key TAB value", or null to keep the file.</summary>
@@ -22,12 +31,7 @@ public class Game
         Environment.SetEnvironmentVariable("PLAYERPREFS", Prefs);
         Environment.SetEnvironmentVariable("ADS", ads);
         Environment.SetEnvironmentVariable("SEED", seed.ToString());
-        foreach (Type t in typeof(UI).Assembly.GetTypes().Where(t => t.Namespace == null && !t.IsGenericTypeDefinition))
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-        }
+        foreach (KeyValuePair<FieldInfo, object> start in Statics) start.Key.SetValue(null, start.Value);
         Console.SetOut(output);
         Host = new Host();
     }
