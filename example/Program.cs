@@ -170,7 +170,7 @@ public class Host
             {
                 Text label = o.GetComponent<Text>();
                 string text = label == null ? "" : label.text + (label.color.a < 1f ? " (dimmed)" : "");
-                if (c is Button) s.AppendFormat("  [{0}] {1}{2}\n", name, text, ((Button)c).enabled ? "" : " (disabled)");
+                if (c is Button) s.AppendFormat("  [{0}]{1}{2}\n", name, text.Length > 0 ? " " + text : "", ((Button)c).enabled ? "" : " (disabled)");
                 else if (c is Text && o.GetComponent<Button>() == null) s.AppendFormat("  {0}: {1}\n", name, text);
                 else if (c is Toggle) s.AppendFormat("  {0}: {1}\n", name, ((Toggle)c).isOn ? "on" : "off");
                 else if (c is Image && ((Image)c).fillAmount < 1f) s.AppendFormat(CultureInfo.InvariantCulture, "  {0}: fill {1:0.00}\n", name, ((Image)c).fillAmount);

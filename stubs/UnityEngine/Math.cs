@@ -9,6 +9,7 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+        public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
     }
@@ -62,6 +63,8 @@ namespace UnityEngine
         {
             get { return (float)(Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (y * y + z * z)) * Mathf.Rad2Deg); }
         }
+
+        public override string ToString() { return string.Format("z {0:F1} degrees", eulerZ); }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
