@@ -21,7 +21,6 @@ namespace UnityEngine
             return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public override string ToString() { return name; }
 
         /// <summary>Copies a GameObject, or a component's GameObject, with all its children as a new root.</summary>
         public static T Instantiate<T>(T original) where T : Object
