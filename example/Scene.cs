@@ -68,7 +68,7 @@ public static class Scene
         filler.gameObject.SetActive(false);
         filler.continueToPlay = continueToPlay;
         filler.time = time;
-        filler.step = 0.95f / time;
+        filler.step = 1f / time;
         filler.roundedLoader = filler.gameObject.AddComponent<Image>();
         filler.roundedLoader.fillAmount = 0f;
         filler.timerText = Label("Timer", filler.gameObject);
@@ -234,7 +234,7 @@ public static class Scene
             Press("Free20", gameOver, shop.GiveAway20Percent, "Free boost x3", false).gameObject,
             Press("Free30", gameOver, shop.GiveAway30Percent, "Free boost x4", false).gameObject,
         };
-        shop.currentGemstext = Label("TotalGems", gameOver);
+        shop.currentGemstext = ui.gemPreview;
         shop.UISoundManager = uiSounds;
         shop.boostBuySound = new AudioClip("BoostBuy");
 

@@ -28,6 +28,7 @@ public class AdTests
         Assert.True(PlayerMovement.instance.radialLoader1.activeSelf);
         game.Run("wait 4.8");
         Assert.Equal(UIState.AdPrompt, UI.instance.State);
+        Assert.InRange(UI.instance.loader.fillAmount, 0.96f, 1f);
         game.Run("wait 0.4");
         Assert.False(PlayerMovement.instance.radialLoader1.activeSelf);
         Assert.Equal(UIState.GameOverScreen, UI.instance.State);
@@ -139,7 +140,10 @@ public class ShopTests
         Assert.Contains("[Buy20] Boost x3 for 20 gems\n", screen);
         Assert.Contains("[Buy30] Boost x4 for 30 gems (dimmed) (disabled)", screen);
         Assert.Contains("Nothing to click: Buy30", game.Run("click Buy30"));
-        Assert.Contains("UISounds plays BoostBuy", game.Run("click Buy20"));
+        screen = game.Run("click Buy20");
+        Assert.Contains("UISounds plays BoostBuy", screen);
+        Assert.Single(screen.Split('\n'), l => l.Contains("TotalGems:"));
+        Assert.Contains("TotalGems: 5\n", screen);
         Assert.Equal(5, UI.currentGems);
         Assert.Equal(5, PlayerPrefs.GetInt("Current Gems"));
         Assert.Equal(3f, Generator.instance.chanceBoost);

@@ -36,12 +36,13 @@ public class Game
         Host = new Host();
     }
 
-    /// <summary>Runs the commands; returns what they printed and the screen after them.</summary>
+    /// <summary>Runs the commands; returns what was printed since the last Run (the first: since the launch) and the screen after them.</summary>
     public string Run(params string[] commands)
     {
-        output.GetStringBuilder().Clear();
         foreach (string command in commands) Host.Run(command);
-        return output + Host.Screen();
+        string printed = output + Host.Screen();
+        output.GetStringBuilder().Clear();
+        return printed;
     }
 
     /// <summary>Runs frames until the condition holds, for at most the given seconds; false if it never held.</summary>

@@ -9,7 +9,8 @@ public class LaunchTests
     {
         Game game = new Game(prefs: new[] { "int\tCurrent Gems\t42", "int\tHighScoreLaps\t7", "int\tHighScoreGems\t9", "string\tAchievements\t1,3," });
         string screen = game.Run();
-        Assert.StartsWith("MainMenuCanvas", screen.Split('\n')[1]);
+        Assert.StartsWith("Music plays Theme\n== ", screen);
+        Assert.StartsWith("MainMenuCanvas", screen.Split('\n')[2]);
         Assert.Contains("TotalGems: 42", screen);
         Assert.Equal(7, UI.highScoreLaps);
         Assert.Equal(9, UI.highScoreGems);

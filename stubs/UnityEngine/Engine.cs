@@ -74,6 +74,8 @@ namespace UnityEngine
             if (c.awoken) return;
             c.awoken = true;
             if (c is MonoBehaviour) Send((MonoBehaviour)c, "Awake");
+            AudioSource source = c as AudioSource;
+            if (source != null && source.enabled && source.playOnAwake && source.clip != null) source.Play();
         }
 
         internal static void WakeSubtree(GameObject root)

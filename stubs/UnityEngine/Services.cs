@@ -199,11 +199,12 @@ namespace UnityEngine
         public Material(string name) { this.name = name; }
     }
 
-    /// <summary>Prints what it plays and stops.</summary>
+    /// <summary>Prints what it plays and stops; plays its clip when it wakes, unless playOnAwake is off.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
+        public bool playOnAwake = true;
 
         public void Play() { Console.WriteLine("{0} plays {1}", gameObject.name, clip == null ? "nothing" : clip.name); }
         public void Stop() { Console.WriteLine("{0} stops {1}", gameObject.name, clip == null ? "nothing" : clip.name); }

@@ -41,10 +41,12 @@ namespace UnityEngine.UI
         public Color color = new Color(1f, 1f, 1f, 1f);
     }
 
+    /// <summary>fillAmount is kept within 0..1.</summary>
     public class Image : Behaviour
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        float fill = 1f;
+        public float fillAmount { get { return fill; } set { fill = Math.Clamp(value, 0f, 1f); } }
     }
 
     /// <summary>Its image is the Image on the same GameObject.</summary>
