@@ -85,14 +85,19 @@ public class AchievementSystem : MonoBehaviour {
                 List<Achievement> achi = new List<Achievement> (achievements);
                 // Picks the configured achievement whose idMedal equals the parsed id.
                 Achievement item = achi.Find (x => x.idMedal == int.Parse (idMedal));
+                if (item == null) {
+                    continue;
+                }
                 item.Achieved = true;
                 MedalAction medal = UiMedals[item.idMedal];
                 medal.unlockedMedal.SetActive (true);
                 medal.lockedMedal.SetActive (false);
-                // The counter is rebuilt from the saved list, one per stored id.
+                // The counter is rebuilt from the saved list, one per stored id that names an
+                // achievement.
                 achievementsCount++;
             }
         }
+        achievementsText.text = "Achievements: " + achievementsCount.ToString ();
     }
 
 
@@ -142,14 +147,16 @@ public class AchievementSystem : MonoBehaviour {
                         PlayerMovement.instance.playerAudioSource.clip = achievementSound1;
                         PlayerMovement.instance.playerAudioSource.Play ();
                         AchievementsInGame.SetActive (true);
-                        // Started by name, so the string-based StopCoroutine inside the routine
-                        // refers to the same coroutine.
+                        // Started by name, so the string-based StopCoroutine calls refer to the
+                        // same coroutine.
+                        StopCoroutine ("ShowHideAchievementsInGame");
                         StartCoroutine ("ShowHideAchievementsInGame");
                         break;
                     case 1:
                         PlayerMovement.instance.playerAudioSource.clip = achievementSound2;
                         PlayerMovement.instance.playerAudioSource.Play ();
                         AchievementsInGame.SetActive (true);
+                        StopCoroutine ("ShowHideAchievementsInGame");
                         StartCoroutine ("ShowHideAchievementsInGame");
                         break;
                 }
@@ -182,8 +189,8 @@ public class AchievementSystem : MonoBehaviour {
     }
 
     /// <summary>
-    /// Waits four seconds of scaled game time and then hides the popup. When several unlocks happen
-    /// in one check, several of these run, and the first one to finish hides the popup.
+    /// Waits four seconds of scaled game time and then hides the popup. Each unlock stops the one
+    /// before it, so the popup stays four seconds after the latest unlock.
     /// </summary>
     public IEnumerator ShowHideAchievementsInGame () {
         yield return new WaitForSeconds (4f);

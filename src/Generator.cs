@@ -235,7 +235,7 @@ public class Generator : MonoBehaviour
         GameObject go = (GameObject)Instantiate(prefab);
 
         go.transform.position = pos;
-        go.transform.Rotate(0f, 0f, Rotator.ANGLE * Mathf.Rad2Deg - 90f); //sa -90 radi
+        go.transform.Rotate(0f, 0f, angle * Mathf.Rad2Deg - 90f); //sa -90 radi
 
         AngleHolder ah = go.GetComponent<AngleHolder>();
         ah.myAngle = angle;

@@ -152,7 +152,7 @@ public class PlayerMovement : MonoBehaviour
     public void PlayThrustRandom()
     {
         float min = 0f;
-        float max = 2f;
+        float max = 3f;
 
         switch ((int)Random.Range(min, max))
         {
@@ -311,8 +311,11 @@ public class PlayerMovement : MonoBehaviour
             {
                 UI.instance.AsteroidsDestroyed++;
 
-                PickUpAudioSource.clip = asteroidExplosion;
-                PickUpAudioSource.Play();
+                if (soundsToggle.isOn)
+                {
+                    PickUpAudioSource.clip = asteroidExplosion;
+                    PickUpAudioSource.Play();
+                }
                 return;
             }
 
@@ -328,7 +331,7 @@ public class PlayerMovement : MonoBehaviour
             }
             else
             {
-
+                rndNum = 0;
                 if (adCheckPoint == false && Advertisement.IsReady("rewardedVideo"))
                 {
                     rndNum = UnityEngine.Random.Range(1, 9);
@@ -388,6 +391,7 @@ public class PlayerMovement : MonoBehaviour
                     gameOverCanvas.enabled = false;
                     UI.instance.State = 6;
                     StartCoroutine(DeathTimePause());
+                    return;
                 }
             }
 
@@ -530,7 +534,7 @@ public class PlayerMovement : MonoBehaviour
             ShieldActive = true;
             shieldAnimatior.Play("ShieldActive");
             StopCoroutine("TurnOffTIme");
-            StartCoroutine(TurnOffTIme());
+            StartCoroutine("TurnOffTIme");
         }
 
     }

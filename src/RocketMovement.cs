@@ -32,6 +32,7 @@ public class RocketMovement : PowerupActivator
     {
         direction = Rotator.direction;
         gameObject.SetActive(true);
+        StartCoroutine(TimedSelfDestruct());
         transform.SetParent(null,true);
         transform.rotation = Quaternion.identity;
         transform.Rotate(0f, 0f, Rotator.ANGLE * 57.29578f - 90);

@@ -63,7 +63,7 @@ public class Rotator : MonoBehaviour
         if (Pause) return;
 
         previousLap = LAP;
-        if (Time.time > startingIdleTime)
+        if (Time.time - timeOffset > startingIdleTime)
         {
             SpeedUp();
         }

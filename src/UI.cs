@@ -278,8 +278,8 @@ public class UI : MonoBehaviour {
 
         lapsGameplayText.text = "Laps " + Rotator.LAP;
         gemsGameplayText.text = gems.ToString();
-        highScoreLapsText.text = Rotator.LAP.ToString();
-        highScoreGemsText.text = gems.ToString();
+        highScoreLapsText.text = highScoreLaps.ToString();
+        highScoreGemsText.text = highScoreGems.ToString();
         LapsText.text = "Laps " + Rotator.LAP.ToString();
         GemsText.text = "Gems " +   gems.ToString();
     }
@@ -344,6 +344,7 @@ public class UI : MonoBehaviour {
         BoostPowerUpBuy.instance.BoostGiveAway();
         
         PlayerMovement.instance.adCheckPoint = false;
+        PlayerMovement.instance.endSession = false;
         instance.UpdateGems();
         blinkingAnim.Play("Idle");
         gemPreview.text = currentGems.ToString();

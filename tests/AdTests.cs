@@ -78,6 +78,44 @@ public class AdTests
         Assert.Equal(UIState.GameOverScreen, UI.instance.State);
     }
 
+    /// <summary>Collects a gem at lap zero, then crashes into an asteroid.</summary>
+    static void CrashWithAGem(Game game)
+    {
+        Game.DropAhead("Gem");
+        game.Run("wait 0.2");
+        Game.DropAhead("Asteroid");
+        game.Run("wait 0.1");
+    }
+
+    [Theory]
+    [InlineData("finished")]
+    [InlineData("failed")]
+    public void ARollAboveSixOffersTheAdAndTheRoundIsBookedOnceAtItsEnd(string outcome)
+    {
+        Game game = new Game(outcome, new[] { "int\tCurrent Gems\t25" }, 5);
+        game.Run("click Play");
+        CrashWithAGem(game);
+        Assert.True(PlayerMovement.instance.rndNum > 6);
+        Assert.Equal(UIState.AdPrompt, UI.instance.State);
+        Assert.Equal(25, UI.currentGems);
+        game.Run("click WatchAd", "wait 3.2");
+        Assert.False(Rotator.Pause);
+        CrashWithAGem(game);
+        Assert.Equal(UIState.GameOverScreen, UI.instance.State);
+        Assert.Equal(27, UI.currentGems);
+
+        game = new Game(outcome, new[] { "int\tCurrent Gems\t25" }, 5);
+        game.Run("click Play");
+        CrashWithAGem(game);
+        game.Run("wait 5.3", "click PlayAgain");
+        int before = UI.currentGems;
+        Game.DropAhead("Gem");
+        game.Run("wait 0.2");
+        CrashWithAGem(game);
+        Assert.Equal(UIState.GameOverScreen, UI.instance.State);
+        Assert.Equal(before + 2, UI.currentGems);
+    }
+
     [Fact]
     public void AReversedPlayerStaysReversedAfterTheAd()
     {

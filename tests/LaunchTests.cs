@@ -18,5 +18,15 @@ public class LaunchTests
         Assert.False(Game.Find("Medal1").transform.GetChild(1).gameObject.activeSelf);
         Assert.False(Game.Find("Medal2").transform.GetChild(0).gameObject.activeSelf);
         Assert.True(AchievementSystem.instance.achievements[2].Achieved);
+        Assert.Equal("Achievements: 2", AchievementSystem.instance.achievementsText.text);
+    }
+
+    [Fact]
+    public void ASavedIdOfNoAchievementIsPassedOver()
+    {
+        string launch = new Game(prefs: new[] { "string\tAchievements\t9,3," }).Run();
+        Assert.DoesNotContain("Error in", launch);
+        Assert.True(Game.Find("Medal3").transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal("Achievements: 1", AchievementSystem.instance.achievementsText.text);
     }
 }

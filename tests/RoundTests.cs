@@ -26,6 +26,16 @@ public class RoundTests
     }
 
     [Fact]
+    public void ARoundHoldsTheStartSpeedForTheIdleTimeFromItsStart()
+    {
+        Game game = new Game("none", new string[0]);
+        game.Run("wait 5", "click Play", "key G", "wait 0.9");
+        Assert.Equal(0.5f, Rotator.speed);
+        game.Run("wait 3");
+        Assert.True(Rotator.speed > 0.5f);
+    }
+
+    [Fact]
     public void ArrowsAndButtonsMoveBetweenTheThreeLanesAndNoFurther()
     {
         Game game = new Game("none", new string[0]);
@@ -162,6 +172,14 @@ public class RoundTests
         Assert.False(PlayerMovement.instance.ReverseCtrl);
 
         game.Run("wait 5.8");
+        Assert.False(shield.activeSelf);
+
+        Game.DropAhead("ShieldPowerUp");
+        game.Run("wait 4");
+        Game.DropAhead("ShieldPowerUp");
+        game.Run("wait 2.5");
+        Assert.True(shield.activeSelf);
+        game.Run("wait 3.6");
         Assert.False(shield.activeSelf);
     }
 
