@@ -65,8 +65,8 @@ public class AchievementSystem : MonoBehaviour {
         UiMedals = new Dictionary<int, MedalAction> ();
         // Only active objects tagged Medal are found, and each one must carry a MedalAction
         // component.
-        GameObject[] UIMedals = GameObject.FindGameObjectsWithTag ("Medal");
-        foreach (GameObject iteratorMedal in UIMedals) {
+        GameObject[] medalObjects = GameObject.FindGameObjectsWithTag ("Medal");
+        foreach (GameObject iteratorMedal in medalObjects) {
             MedalAction medal = iteratorMedal.GetComponent<MedalAction> ();
             // Ids of 0 or below are skipped, so such widgets never link to an achievement; a
             // repeated positive id would make Add throw.
@@ -179,13 +179,13 @@ public class AchievementSystem : MonoBehaviour {
 
         // Built from every Achieved entry, including those loaded in Start, so the saved string
         // always holds the full set; ids 3 and 7 give "3,7,".
-        string ideacrii = string.Empty;
+        string achievedIds = string.Empty;
         foreach(var achievement in achievements) {
             if (achievement.Achieved == true) {
-                ideacrii = ideacrii + achievement.idMedal + ',';
+                achievedIds = achievedIds + achievement.idMedal + ',';
             }
         }
-        PlayerPrefs.SetString ("Achievements", ideacrii);
+        PlayerPrefs.SetString ("Achievements", achievedIds);
     }
 
     /// <summary>
