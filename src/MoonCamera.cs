@@ -9,7 +9,7 @@ public class MoonCamera : MonoBehaviour {
 	
 	// Update is called once per frame
 	void LateUpdate () {
-                var v2 = (Vector3)(Rotator.Vector1 * rad);
+                var v2 = (Vector3)(Rotator.AngleVector * rad);
                 v2.z = -10;
 		transform.position = v2;
 	}

@@ -117,8 +117,7 @@ public class PlayerMovement : MonoBehaviour
             
         }
 
-        var v2 = (Vector3)(Rotator.Vector1 * currentPlayerHeight);
-        transform.position = v2;
+        transform.position = Rotator.AngleVector * currentPlayerHeight;
         transform.rotation = Quaternion.identity;
 
         transform.Rotate(0f, 0f, Rotator.ANGLE * 57.29578f - 90);

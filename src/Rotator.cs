@@ -34,7 +34,7 @@ public class Rotator : MonoBehaviour
         get { return _angle; }
     }
 
-    public static Vector2 Vector1
+    public static Vector2 AngleVector
     {
         get { return new Vector2(Mathf.Cos(_angle), Mathf.Sin(_angle)); }
     }

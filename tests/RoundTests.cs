@@ -249,8 +249,8 @@ public class RoundTests
         Vector3 satellitePosition = satellite.position;
         Assert.Contains("Fps: 60.00", game.Run("key G", "wait 3"));
         Vector3 camera = Game.Find("Main Camera").transform.position;
-        Assert.Equal(Rotator.Vector1.x * 6f, camera.x, 3);
-        Assert.Equal(Rotator.Vector1.y * 6f, camera.y, 3);
+        Assert.Equal(Rotator.AngleVector.x * 6f, camera.x, 3);
+        Assert.Equal(Rotator.AngleVector.y * 6f, camera.y, 3);
         Assert.Equal(-10f, camera.z);
         Assert.Equal(Time.time * 5f, moon.rotation.eulerZ, 1);
         Assert.NotEqual(satellitePosition.x, satellite.position.x);
