@@ -120,7 +120,7 @@ public class PlayerMovement : MonoBehaviour
         transform.position = Rotator.AngleVector * currentPlayerHeight;
         transform.rotation = Quaternion.identity;
 
-        transform.Rotate(0f, 0f, Rotator.ANGLE * 57.29578f - 90);
+        transform.Rotate(0f, 0f, Rotator.ANGLE * Mathf.Rad2Deg - 90);
 
 
         if (Input.GetKeyDown(KeyCode.UpArrow))

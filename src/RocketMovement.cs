@@ -25,7 +25,7 @@ public class RocketMovement : PowerupActivator
     {
         float dAngle = speed * Time.smoothDeltaTime * direction;
 
-        transform.RotateAround(Vector3.zero, Vector3.forward, dAngle * 57.29578f);
+        transform.RotateAround(Vector3.zero, Vector3.forward, dAngle * Mathf.Rad2Deg);
     }
 
     public override void ActivatePowerup()
@@ -35,7 +35,7 @@ public class RocketMovement : PowerupActivator
         StartCoroutine(TimedSelfDestruct());
         transform.SetParent(null,true);
         transform.rotation = Quaternion.identity;
-        transform.Rotate(0f, 0f, Rotator.ANGLE * 57.29578f - 90);
+        transform.Rotate(0f, 0f, Rotator.ANGLE * Mathf.Rad2Deg - 90);
         speed = Rotator.speed + rocketSpeedDelta;
     }
 
