@@ -232,7 +232,7 @@ public class Generator : MonoBehaviour
         Vector3 pos = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
         pos *= RandomHeight();
 
-        GameObject go = (GameObject)Instantiate(prefab);
+        GameObject go = Instantiate(prefab);
 
         go.transform.position = pos;
         go.transform.Rotate(0f, 0f, angle * Mathf.Rad2Deg - 90f); //sa -90 radi

@@ -61,12 +61,6 @@ public class GlobalSettings : MonoBehaviour
     {
         if (speed != 1) return;
         if (inTween) return;
-        try
-        {
-        }
-        catch (Exception)
-        {
-        }
         StartCoroutine(DoSpeedChange(minSpeed, speed, duration));
     }
 
@@ -121,8 +115,8 @@ public class GlobalSettings : MonoBehaviour
         }
         if (_instance == null)
         {
-            var go = (GlobalSettings)Instantiate(Resources.Load<GlobalSettings>("GlobalSettings"));
-            _instance = go.GetComponent<GlobalSettings>();
+            var settings = Instantiate(Resources.Load<GlobalSettings>("GlobalSettings"));
+            _instance = settings.GetComponent<GlobalSettings>();
         }
         return _instance;
     }
