@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
-// Podešavanje ponašanja core igre u slučaju kada se drived Advertisement ad pokaže ili je prekinut
+// Podešavanje ponašanja core igre u slučaju kada se UnityEngine.Advertisements ad pokaže ili je prekinut
 
 public class PlayAd : MonoBehaviour {
 
